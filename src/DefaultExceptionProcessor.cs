@@ -1,0 +1,5 @@
+namespace Xamarin.InsightsCore {
+	internal class DefaultExceptionProcessor : IExceptionProcessor
+	{
+	}
+}

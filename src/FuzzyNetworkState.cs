@@ -1,0 +1,9 @@
+namespace Xamarin.InsightsCore {
+	internal enum FuzzyNetworkState
+	{
+		None,
+		Limited,
+		Unlimited,
+		Expensive
+	}
+}

@@ -1,0 +1,7 @@
+using System.Diagnostics;
+
+namespace Xamarin.InsightsCore {
+	internal class PlatformStopWatch : Stopwatch, IStopwatch
+	{
+	}
+}

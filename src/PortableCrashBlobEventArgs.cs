@@ -1,0 +1,7 @@
+using System;
+
+namespace Xamarin.InsightsCore {
+	internal class PortableCrashBlobEventArgs : EventArgs
+	{
+	}
+}
