@@ -316,9 +316,8 @@ namespace Xamarin.InsightsCore {
 
 			using (IsolatedStorageFile file = IsolatedStorageFile.GetUserStoreForApplication ()) {
 				// The stream is created before the using block disposes the store handle, and the
-				// caller owns the returned stream and must dispose it. OpenOrCreate keeps existing
-				// bytes, so a shorter write leaves the old tail in place.
-				return new IsolatedStorageFileStream (id, FileMode.OpenOrCreate, FileAccess.Write, file);
+				// caller owns the returned stream and must dispose it.
+				return new IsolatedStorageFileStream (id, FileMode.Create, FileAccess.Write, file);
 			}
 		}
 

@@ -211,6 +211,8 @@ namespace Tests {
 		public async Task FileStoreKeepsWhatWasLastWritten ()
 		{
 			using (var stream = await services.GetFileWriteStream ("store-test"))
+				stream.Write (Encoding.UTF8.GetBytes ("abcdef"));
+			using (var stream = services.GetFileWriteStreamBlocking ("store-test"))
 				stream.Write (Encoding.UTF8.GetBytes ("xy"));
 
 			using (var reader = new StreamReader (services.GetFileReadStreamBlocking ("store-test")))
