@@ -154,7 +154,10 @@ namespace Xamarin.InsightsCore {
 			long memory = DeviceStatus.DeviceTotalMemory;
 			string state = GetNetworkState ();
 			string mobileOperator = DeviceNetworkInformation.CellularMobileOperator;
-			long freeSpace = IsolatedStorageFile.GetUserStoreForApplication ().AvailableFreeSpace;
+			long freeSpace;
+			using (IsolatedStorageFile file = IsolatedStorageFile.GetUserStoreForApplication ()) {
+				freeSpace = file.AvailableFreeSpace;
+			}
 
 			return new DeviceState {
 				Charging = isCharging,
@@ -341,10 +344,12 @@ namespace Xamarin.InsightsCore {
 			var drives = new List<Drive> ();
 
 			// Add the "system" drive, where app can store stuff
-			drives.Add (new Drive {
-				Name = "System",
-				Size = IsolatedStorageFile.GetUserStoreForApplication ().AvailableFreeSpace
-			});
+			using (IsolatedStorageFile file = IsolatedStorageFile.GetUserStoreForApplication ()) {
+				drives.Add (new Drive {
+					Name = "System",
+					Size = file.AvailableFreeSpace
+				});
+			}
 
 			foreach (ExternalStorageDevice externalStorageDevice in externalStorageDevices) {
 				// External drives are listed by id only, with size -1 marking it as unknown.
@@ -402,7 +407,9 @@ namespace Xamarin.InsightsCore {
 
 		public string[] GetDirectoryListing ()
 		{
-			return IsolatedStorageFile.GetUserStoreForApplication ().GetFileNames ();
+			using (IsolatedStorageFile file = IsolatedStorageFile.GetUserStoreForApplication ()) {
+				return file.GetFileNames ();
+			}
 		}
 
 		public void DeleteFile (string filename)
