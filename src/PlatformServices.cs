@@ -205,9 +205,7 @@ namespace Xamarin.InsightsCore {
 
 		public string GetDeviceId ()
 		{
-			string id = HostInformation.PublisherHostId;
-
-			return id;
+			return HostInformation.PublisherHostId;
 		}
 
 		public async Task<AppState> GetAppState ()
